@@ -54,7 +54,7 @@ namespace UnityEngine
             List<Coroutine> running = new List<Coroutine>(coroutines);
             foreach (Action action in due)
             {
-                Guard(action);
+                action();
             }
             if (EachFrame != null) EachFrame();
             foreach (Coroutine coroutine in running)
