@@ -270,7 +270,7 @@ public class VideoPlayerPlugin : MonoBehaviour
 
         // Initial states go straight to initialization. Any other state first waits for a settled
         // state, then tears the old video down and waits for UnInitialized before creating a new
-        // view.
+        // view. A view that reaches InitVideoDone meanwhile is kept and played.
         if (
             ( this.VideoStatus == Status.UnInitialized ) ||
             ( this.VideoStatus == Status.InitVideo ) ||
@@ -286,7 +286,8 @@ public class VideoPlayerPlugin : MonoBehaviour
                 (this.VideoStatus != Status.Paused) &&
                 (this.VideoStatus != Status.DestoyVideo) &&
                 (this.VideoStatus != Status.UnInitialized) &&
-                (this.VideoStatus != Status.PlayFinished)
+                (this.VideoStatus != Status.PlayFinished) &&
+                (this.VideoStatus != Status.InitVideoDone)
                )
             {
                 yield return null;
@@ -756,10 +757,11 @@ public class VideoPlayerPlugin : MonoBehaviour
 		yield return new WaitForSeconds (3.0f);
 
         //SeekCompleteがくるまで画像が変わらないことを防ぐため待ち時間を入れる
-        OnChangeStatus.Invoke(Status.Buffering, VideoStatusBuckup);
-        // A pause made during the seek is kept.
-        if (this.VideoStatus != Status.Paused)
+        // Only the seek's own Buffering returns to Playing; a pause, stop or play end made during
+        // the seek is kept.
+        if (this.VideoStatus == Status.Buffering)
         {
+            OnChangeStatus.Invoke(Status.Buffering, VideoStatusBuckup);
             this.VideoStatus = Status.Playing;
         }
 
@@ -798,7 +800,7 @@ public class VideoPlayerPlugin : MonoBehaviour
     {
         bool dialogOpen=false;
         while(true){
-            if(dialogOpen){
+            while(dialogOpen && bufferingTimeoutCheck_){
                 yield return null;
             }
             float startTime = Time.realtimeSinceStartup;
@@ -821,9 +823,9 @@ public class VideoPlayerPlugin : MonoBehaviour
             }
             //タイムアウトしたのでDestroy処理、画面初期化
             dialogOpen=true;
-            // The first callback keeps this coroutine alive for another timeout round. The second
-            // tears down the native view and clears the flag, so the coroutine stops on its next
-            // check.
+            // No new timer runs while the dialog is open. The first callback keeps this coroutine
+            // alive for another timeout round. The second tears down the native view and clears
+            // the flag, so the coroutine stops on its next check.
             this.OnPlayError(
                 () => {
                     dialogOpen = false;

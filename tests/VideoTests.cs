@@ -74,6 +74,9 @@ public class VideoTests : IDisposable
         Assert.True(this.scene.portrait.initButton.interactable);
         this.Run("start", "wait 1");
         Assert.Equal(VideoPlayerPlugin.Status.Playing, this.Status);
+        // A play asked for while the loaded video downloads plays it once it is ready.
+        this.Run("stop", "load stream_010", "wait 0.02", "play stream_010", "wait 3");
+        Assert.Equal(VideoPlayerPlugin.Status.Playing, this.Status);
     }
 
     [Fact]
@@ -110,6 +113,9 @@ public class VideoTests : IDisposable
         this.Run("wait 3");
         Assert.Equal(VideoPlayerPlugin.Status.Playing, this.Status);
         Assert.True(this.scene.portrait.slider.interactable);
+        // A stop within the three seconds is kept.
+        this.Run("seek 0.6", "wait 1", "stop", "wait 3");
+        Assert.Equal(VideoPlayerPlugin.Status.UnInitialized, this.Status);
     }
 
     [Fact]
@@ -173,6 +179,7 @@ public class VideoTests : IDisposable
         Assert.DoesNotContain("play error", this.Run("rotate", "wait 1", "send OnPlayerDidBufferingBegin 0", "wait 29"));
         Assert.Contains("play error", this.Run("wait 2"));
         Assert.Equal(ScreenOrientation.Portrait, Screen.orientation);
+        Assert.DoesNotContain("play error", this.Run("wait 31"));
     }
 
     [Fact]
