@@ -8,7 +8,7 @@ using UnityEngine.Purchasing;
 public class VideoPlayerPlugin : MonoBehaviour
 {
     private const int MaxRetryCount        = 5;
-    private const float BufferingTimeOutMinute = 30;//タイムアウト時間（バッファリング中に反応がなくなったとき）
+    private const float BufferingTimeOutSeconds = 30;//タイムアウト時間（バッファリング中に反応がなくなったとき）
     private DordarelSdkWrapper dordarelSdk;
 
     /// <summary>
@@ -792,9 +792,7 @@ public class VideoPlayerPlugin : MonoBehaviour
     }
     /// <summary>
     /// Watches one buffering episode. If bufferingTimeoutCheck_ is still true after
-    /// BufferingTimeOutMinute of unscaled real time, it leaves full screen and raises OnPlayError.
-    /// The constant is compared with Time.realtimeSinceStartup, so it counts seconds: 30 means 30
-    /// seconds.
+    /// BufferingTimeOutSeconds of unscaled real time, it leaves full screen and raises OnPlayError.
     /// </summary>
     private IEnumerator BufferingUpdate()
     {
@@ -807,7 +805,7 @@ public class VideoPlayerPlugin : MonoBehaviour
 
             // Buffering end and DestroyVideo clear bufferingTimeoutCheck_, which ends this
             // coroutine.
-            while(Time.realtimeSinceStartup-startTime < BufferingTimeOutMinute){
+            while(Time.realtimeSinceStartup-startTime < BufferingTimeOutSeconds){
                 //Bufferingが正常に終了していたら処理中断
                 if(!bufferingTimeoutCheck_){
                     yield break;
